@@ -2,23 +2,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Apresentacao.ModeloApresentacao.Aplicativos;
-using Solribex.Maquina.Apresentacao.ModeloApresentacaoAplicativos.HeartBeats;
-using Solribex.Maquina.Apresentacao.ModeloApresentacaoAplicativos.Navigation;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Aplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosAplicativo;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPulverizacao.Aplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPulverizacao.DispositivoAplicativos;
-using Solribex.Maquina.Controladores.ModeloAplicacao.Aplicativos.Pulverizacao;
-using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens;
-using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.ModuloRastreamento;
-using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.Proxy;
 using Solribex.Maquina.Mensagens.ModuloCapacidade;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos.Dados;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.DispositivosAplicativo;
-using Solribex.Maquina.Mensagens.ModuloOperacao.Operacoes;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
-using Solribex.Mathematics.Model;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;
 
@@ -96,9 +87,9 @@ public abstract class AplicativoPulverizacao<TConfig0, TConfig1>
         }
 
         // Assigned before InicializarConfiguracao so the configuration screens read the loaded
-        // settings.
+        // settings; the stored controller type (1 transistor, 2 H-bridge) picks the screen.
         DispositivoAplicativo = dispositivoAplicativo;
 
-        await InicializarConfiguracao(1, false).WithSync();
+        await InicializarConfiguracao(DispositivoAplicativo.ConfiguracaoPadrao.Valor, false).WithSync();
     }
 }

@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Solribex.Maquina.Apresentacao.ModeloApresentacao.GerenciarAplicativo.Aplicativos;
 using Solribex.Presentation.View;
-using Solribex.Presentation.View.UseCase;
 
 namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao;
 

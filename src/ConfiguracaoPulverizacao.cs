@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Aplicativos;
 using Solribex.Maquina.Controladores.ModeloAplicacao.Pulverizacao;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos.Dados;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.ConfiguracaoAplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;

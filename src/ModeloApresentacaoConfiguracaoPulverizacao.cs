@@ -6,7 +6,6 @@ using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Trabalhos
 using Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao;
 using Solribex.Maquina.Controladores.ModeloAplicacao.Pulverizacao;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos.Dados;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.ConfiguracaoAplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Mathematics.Model.GeoMapping;
 using Solribex.Presentation.View;

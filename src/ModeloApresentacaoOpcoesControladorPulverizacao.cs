@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloPonteH;
-using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloTransistor;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;
@@ -14,16 +13,16 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulveriz
 /// the transistor presenter and fabrica1 the H-bridge one, in that order.
 /// </summary>
 public class
-	ModeloApresentacaoOpcoesControladorPulverizacao : AplicativoPulverizacao<ModeloApresentacaoPulverizacaoTransistor,
-	ModeloApresentacaoPulverizacaoPonteH>
+	ModeloApresentacaoOpcoesControladorPulverizacao : AplicativoPulverizacao<ModeloApresentacaoConfiguracaoPulverizacaoTransistor,
+	ModeloApresentacaoConfiguracaoPulverizacaoPonteH>
 {
 	private readonly NavigationController navigationController;
 
 	public ModeloApresentacaoOpcoesControladorPulverizacao(Bus bus, MessageDialog messageDialog,
 		NavigationController navigationController,
 		System.Threading.SynchronizationContext synchronizatonContext,
-		Factory<PresenterBase<ModeloApresentacaoPulverizacaoTransistor, SessaoDoDispositivo, Void>> fabrica0,
-		Factory<PresenterBase<ModeloApresentacaoPulverizacaoPonteH, SessaoDoDispositivo, Void>> fabrica1) : base(bus,
+		Factory<PresenterBase<ModeloApresentacaoConfiguracaoPulverizacaoTransistor, SessaoDoDispositivo, Void>> fabrica0,
+		Factory<PresenterBase<ModeloApresentacaoConfiguracaoPulverizacaoPonteH, SessaoDoDispositivo, Void>> fabrica1) : base(bus,
 		messageDialog, navigationController, synchronizatonContext, fabrica0, fabrica1)
 	{
 		this.navigationController = navigationController;

@@ -1,28 +1,19 @@
 namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao;
 
-using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Solribex.Framework.Aplicacao.Messaging;
-using Solribex.Dominio.Mensagens.ModuloOperacao;
-using Solribex.IO;
 using Solribex.Maquina.Apresentacao.ModeloApresentacao.GerenciarAplicativo.Comandos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Aplicativos;
-using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosAplicativo;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.TiposAplicacao;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPulverizacao.Aplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPulverizacao.DispositivoAplicativos;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.TiposAplicacao;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao;
-using Solribex.Maquina.Controladores.ModeloAplicacao.Pulverizacao;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.DispositivosAplicativo;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Operadores;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.Operadores.Dados;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.Trabalhos.Comandos;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Trabalhos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Veiculos;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.Veiculos.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.TiposControlador.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
@@ -32,10 +23,7 @@ using Solribex.Maquina.Apresentacao.ModeloApresentacao.GerenciarAplicativo.Aplic
 using Solribex.Maquina.Apresentacao.ModeloApresentacao.GerenciarCampo;
 using Solribex.Maquina.Apresentacao.ModeloApresentacao.GerenciarTrabalho;
 using System.Runtime.CompilerServices;
-using Solribex.Verificacao;
-using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.ModuloCampo.Dados;
 using System.Threading;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.Veiculos.Comandos;
 using Solribex.Maquina.Apresentacao.ModeloApresentacaoAplicativos.ConfiguracaoAplicativo;
 using Solribex.Threading;
 

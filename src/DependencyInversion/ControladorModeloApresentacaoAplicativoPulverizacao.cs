@@ -6,8 +6,6 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulveriz
     using Solribex.Maquina.Controladores.ModeloAplicacao.Pulverizacao.DependencyInversion;
     using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.InicializacaoDados;
     using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloPonteH;
-    using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloPonteH.Configuracao;
-    using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloTransistor;
     using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloTransistor.Configuracao;
     using Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao;
     using System.Collections.Generic;
@@ -45,22 +43,14 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulveriz
             // Singletons give one shared instance per container, so H-bridge and transistor
             // screens keep their state across navigation.
             yield return CreateSingleton<ModeloApresentacaoOpcoesControladorPulverizacao>();
-            yield return CreateSingleton<ComunicacaoSensorAnalogico>();
             yield return CreateSingleton<ComunicacaoPortaSerial>();
-            yield return CreateSingleton<SelecaoTipoSensorPosicao>();
             yield return CreateSingleton<MonitorDispositivos>();
             yield return CreateSingleton<ModeloApresentacaoConfiguracaoOpcaoPonteH>();
-            yield return CreateSingleton<ModeloApresentacaoConfiguracaoOpcaoTransistor>();
-            yield return CreateSingleton<ModeloApresentacaoConfiguracaoPonteH>();
             yield return CreateSingleton<ModeloApresentacaoConfiguracaoTransistor>();
-            yield return CreateSingleton<ModeloApresentacaoConfiguracaoMapaPonteH>();
-            yield return CreateSingleton<ModeloApresentacaoConfiguracaoMapaTransistor>();
-            yield return CreateSingleton<ModuloApresentacaoNavegacaoPonteH>();
-            yield return CreateSingleton<ModuloApresentacaoNavegacaoTransistor>();
+            yield return CreateSingleton<ModeloApresentacaoConfiguracaoRelatorioTransistor>();
+            yield return CreateSingleton<ModeloApresentacaoConfiguracoesDoFluxometro>();
             yield return CreateSingleton<ModeloApresentacaoConfiguracaoPulverizacaoPonteH>();
             yield return CreateSingleton<ModeloApresentacaoConfiguracaoPulverizacaoTransistor>();
-            yield return CreateSingleton<ModeloApresentacaoPulverizacaoPonteH>();
-            yield return CreateSingleton<ModeloApresentacaoPulverizacaoTransistor>();
             // Transient types get a new instance on every resolve, so the start screen and startup
             // hold no state between resolves.
             yield return CreateTransient<ModeloApresentacaoTelaInicialPulverizacao>();

@@ -4,8 +4,6 @@ using static Solribex.Infraestrutura.Dependency.ImmutableContainerBuilder;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.InicializacaoDados;
 using Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloPonteH;
-using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloTransistor;
-using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloPonteH.Configuracao;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.ModuloTransistor.Configuracao;
 
 namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao.DependencyInversion;
@@ -27,23 +25,15 @@ public sealed class ControladorModeloApresentacaoAplicativoPulverizacaoRegistrat
     {
         yield return CreateSingleton<ModeloApresentacaoOpcoesControladorPulverizacao>();
 
-        yield return CreateSingleton<ComunicacaoSensorAnalogico>();
         yield return CreateSingleton<ComunicacaoPortaSerial>();
-        yield return CreateSingleton<SelecaoTipoSensorPosicao>();
 
         yield return CreateSingleton<MonitorDispositivos>();
 
-        yield return CreateSingleton<ModeloApresentacaoConfiguracaoOpcaoTransistor>();
-        yield return CreateSingleton<ModeloApresentacaoConfiguracaoPonteH>();
+        yield return CreateSingleton<ModeloApresentacaoConfiguracaoOpcaoPonteH>();
         yield return CreateSingleton<ModeloApresentacaoConfiguracaoTransistor>();
-        yield return CreateSingleton<ModeloApresentacaoConfiguracaoMapaPonteH>();
-        yield return CreateSingleton<ModeloApresentacaoConfiguracaoMapaTransistor>();
         
-        yield return CreateSingleton<ModuloApresentacaoNavegacaoPonteH>();
-        yield return CreateSingleton<ModuloApresentacaoNavegacaoTransistor>();
 
         //Configuracao Pulverizacao
-        yield return CreateSingleton<ModeloApresentacaoConfiguracaoPulverizacaoNenhum>();
         // Each spraying variant is its own singleton, so switching variants reuses the earlier
         // instance and its state.
         yield return CreateSingleton<ModeloApresentacaoConfiguracaoPulverizacaoPonteH>();

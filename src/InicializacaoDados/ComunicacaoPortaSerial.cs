@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Solribex.Dominio.Mensagens.ModuloCapacidade.Dados;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Framework.Infraestrutura.Native;
 using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.ModuloIhm.Microcontrolador.Dados;
 using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.ModuloTrc.Controle;
 using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.ModuloTrc.Controle.Dados;
-using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.ModuloTrc.Microcontrolador.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.ConfiguracaoAplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo;

@@ -59,11 +59,19 @@ public class
         }
     }
 
-    private void FuncaoSalvar()
+    private async Task FuncaoSalvar()
     {
         // Requires both Identidade and Controlador to be present. If either is null the method
         // returns and nothing is saved.
         if (ModeloAplicacaoControladorPulverizacaoTransistor.Identidade == null || ModeloAplicacaoControladorPulverizacaoTransistor.Controlador == null) return;
+
+        var controlador = ModeloAplicacaoControladorPulverizacaoTransistor.Controlador;
+        controlador.LarguraDoTrabalho = LarguraDoTrabalho;
+        controlador.MetreGpsAteOSensorX = MetreGpsAteOSensorX;
+        controlador.MetreGpsAteOSensorY = MetreGpsAteOSensorY;
+
+        // A new width only takes effect once the controller restarts.
+        await ReiniciarControlador().WithSync();
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Solribex.Framework.Aplicacao;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.TiposAplicacao;
 using Solribex.Maquina.Controladores.ModeloAplicacao.Pulverizacao;
@@ -114,6 +113,21 @@ public partial class
     }
 
     /// <summary>
+    /// Fills the indicators from the controller's: the distance travelled, and the time worked,
+    /// stopped and in transit as shares of their sum (none when no time was counted).
+    /// </summary>
+    private void CarregarRelatorioIndicadores()
+    {
+        var indicadores = ModeloAplicacaoControladorPulverizacaoTransistor.Indicadores;
+        var total = (indicadores.TempoTrabalhado + indicadores.TempoParado + indicadores.TempoTranslado).TotalSeconds;
+
+        TotalPecorrido = (float)indicadores.DistanciaPercorrida.Value;
+        PocentagemTrabalhado = new(total > 0 ? 100 * indicadores.TempoTrabalhado.TotalSeconds / total : 0);
+        PocentagemParado = new(total > 0 ? 100 * indicadores.TempoParado.TotalSeconds / total : 0);
+        PocentagemTranslado = new(total > 0 ? 100 * indicadores.TempoTranslado.TotalSeconds / total : 0);
+    }
+
+    /// <summary>
     /// Reads only the first working device. MonitorDispositivos must be set through
     /// SetMonitorDispositivos before this runs, or the dereference throws.
     /// </summary>
@@ -134,7 +148,7 @@ public partial class
 
             if (alarmeNoSistema != null)
             {
-                var bibliotecaAlarme = new BibliotecaAlarme(alarmeNoSistema.Identidade, alarmeNoSistema.TraducoesNome, apontamentoAlarme.Identidade.DataHora, false);
+                var bibliotecaAlarme = new BibliotecaAlarme(alarmeNoSistema.Identidade, alarmeNoSistema.TraducoesNome, apontamentoAlarme.Identidade.DataHora);
 
                 ListaBibliotecaAlarmes.Add(bibliotecaAlarme);
             }
@@ -160,7 +174,7 @@ public partial class
 
             if (alarmeNoSistema != null)
             {
-                var bibliotecaAlarme = new BibliotecaAlarme(alarmeNoSistema.Identidade, alarmeNoSistema.TraducoesNome, apontamentoAlarme.Identidade.DataHora, false);
+                var bibliotecaAlarme = new BibliotecaAlarme(alarmeNoSistema.Identidade, alarmeNoSistema.TraducoesNome, apontamentoAlarme.Identidade.DataHora);
 
                 ListaBibliotecaAlarmes.Add(bibliotecaAlarme);
             }

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows.Input;
 using Solribex.Framework.Aplicacao;
 using Solribex.Framework.Aplicacao.Messaging;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.TiposAplicacao;
 using Solribex.Maquina.Controladores.ModeloAplicacao.Pulverizacao;
 using Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao;
 using Solribex.Mathematics.Model.Dimensions.Length;
@@ -59,11 +58,19 @@ public class ModeloApresentacaoConfiguracaoTransistor : PresentationModelBase<Vo
         }
     }
 
-    private void FuncaoSalvar()
+    private async Task FuncaoSalvar()
     {
         // Saving needs both an identity and a loaded controller, otherwise the method returns with
         // no effect.
         if (ModeloAplicacaoControladorPulverizacaoTransistor.Identidade == null || ModeloAplicacaoControladorPulverizacaoTransistor.Controlador == null) return;
+
+        var controlador = ModeloAplicacaoControladorPulverizacaoTransistor.Controlador;
+        controlador.LarguraDoTrabalho = LarguraDoTrabalho;
+        controlador.MetreGpsAteOSensorX = MetreGpsAteOSensorX;
+        controlador.MetreGpsAteOSensorY = MetreGpsAteOSensorY;
+
+        // A new width only takes effect once the controller restarts.
+        await ReiniciarControlador().WithSync();
     }
 
     /// <summary>
