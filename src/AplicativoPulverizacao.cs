@@ -6,8 +6,6 @@ using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Aplicativ
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosAplicativo;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPulverizacao.Aplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPulverizacao.DispositivoAplicativos;
-using Solribex.Maquina.Mensagens.ModuloCapacidade;
-using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Presentation.View;
