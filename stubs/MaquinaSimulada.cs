@@ -9,7 +9,6 @@ using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPulverizacao.A
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPulverizacao.DispositivoAplicativos;
 using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.ModuloTrc.Controle;
 using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.ModuloTrc.Controle.Dados;
-using Solribex.Maquina.Embarcado.Microcontroladores.Mensagens.ModuloTrc.Microcontrolador.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.ConfiguracaoAplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.DispositivosAplicativo;

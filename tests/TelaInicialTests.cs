@@ -4,7 +4,6 @@ using Solribex.Maquina.Apresentacao.ModeloApresentacao.GerenciarTrabalho;
 using Solribex.Maquina.Apresentacao.ModeloApresentacaoAplicativos.ConfiguracaoAplicativo;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulverizacao;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Trabalhos.Dados;
-using Solribex.Maquina.Mensagens.ModuloControlador.TiposControlador.Dados;
 using Xunit;
 
 public class TelaInicialTests
