@@ -122,9 +122,11 @@ public partial class
         var total = (indicadores.TempoTrabalhado + indicadores.TempoParado + indicadores.TempoTranslado).TotalSeconds;
 
         TotalPecorrido = (float)indicadores.DistanciaPercorrida.Value;
-        PocentagemTrabalhado = new(total > 0 ? 100 * indicadores.TempoTrabalhado.TotalSeconds / total : 0);
-        PocentagemParado = new(total > 0 ? 100 * indicadores.TempoParado.TotalSeconds / total : 0);
-        PocentagemTranslado = new(total > 0 ? 100 * indicadores.TempoTranslado.TotalSeconds / total : 0);
+        PocentagemTrabalhado = Parcela(indicadores.TempoTrabalhado);
+        PocentagemParado = Parcela(indicadores.TempoParado);
+        PocentagemTranslado = Parcela(indicadores.TempoTranslado);
+
+        Mathematics.Model.Dimensions.Percent Parcela(TimeSpan tempo) => new(total > 0 ? 100 * tempo.TotalSeconds / total : 0);
     }
 
     /// <summary>
