@@ -18,6 +18,12 @@ public class InicioTests
         Assert.True(DateTime.Now - tela.InformacaoHeader.Horario < TimeSpan.FromMinutes(1));
     }
 
+    [Fact]
+    public void OContainerRegistraOsServicosCompartilhadosUmaVez()
+    {
+        Assert.Single(Abertura.Container().GetServices<Solribex.Presentation.View.NavigationController>());
+    }
+
     [Theory]
     [InlineData(typeof(AplicativoPulverizacaoStartup))]
     [InlineData(typeof(ModeloApresentacaoOpcoesControladorPulverizacao))]

@@ -39,6 +39,9 @@ public class PortaSerialTests
 
         Assert.True(await comunicacao.DesconectarPortaSerial(Solicitante));
         Assert.False(await comunicacao.DesconectarPortaSerial(Solicitante));
+
+        Assert.True(await comunicacao.ConectarPortaSerial(Solicitante, "/dev/ttyUSB0"));
+        Assert.True(await comunicacao.DesconectarPortaSerial(Solicitante));
     }
 
     [Fact]

@@ -31,8 +31,6 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulveriz
 
             yield return new ControladorModeloAplicacaoPulverizacao();
 
-            yield return new ModeloApresentacaoContainerRegistration();
-
             // This module's registrations are wrapped in their own builder so they join the same
             // sequence as the other builders and come last.
             yield return new ImmutableContainerBuilder(GetRegistrations());

@@ -35,7 +35,7 @@ public class ComunicacaoPortaSerial
     public async Task<bool> ConectarPortaSerial(IdentidadeDispositivo solicitante, string porta, uint baundrate = 115200)
     {
         // Once a connection succeeds, later calls return true without sending anything, even for a
-        // different port or baud rate.
+        // different port or baud rate, until DesconectarPortaSerial is called.
         if (conectado) return true;
 
         try
@@ -57,6 +57,7 @@ public class ComunicacaoPortaSerial
     public async Task<bool> DesconectarPortaSerial(IdentidadeDispositivo solicitante)
     {
         var resultConexao = await bus.Send(new DesconectarRedeEletronica(solicitante, new RedeDispositivo(RedeDispositivo.Tipo.Usb)));
+        conectado = false;
 
         return resultConexao == AvisosSessaoDoDispositivo.Nenhum;
     }
