@@ -18,7 +18,7 @@ public sealed class Terminal
 
     public Terminal(string caminhoDados)
     {
-        Servicos.GetRequiredService<MaquinaSimulada>().Carregar(caminhoDados);
+        Maquina.Carregar(caminhoDados);
         contexto = Servicos.GetRequiredService<ContextoTerminal>();
         SynchronizationContext.SetSynchronizationContext(contexto);
     }
