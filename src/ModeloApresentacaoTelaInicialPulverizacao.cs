@@ -260,7 +260,7 @@ public class ModeloApresentacaoTelaInicialPulverizacao : PresentationModelBase<V
             .WithSync();
 
         if (consulta.TryGetValue(out var sessaoDoDispositivo, out var avisosSessaoDoDispositivo) &&
-            avisosSessaoDoDispositivo ==0)
+            avisosSessaoDoDispositivo == AvisosSessaoDoDispositivo.Nenhum)
         {
             identidadeSessaoDoDispositivo = sessaoDoDispositivo.Identidade;
         }
@@ -311,26 +311,18 @@ public class ModeloApresentacaoTelaInicialPulverizacao : PresentationModelBase<V
             {
                 NomeDoAplicativo = "Transistor";
                 IsAplicativoEnabled = true;
-                var identidadeTipoControlador =
-                    new IdentidadeTipoControlador(FabricaIdentidadeTipoAplicacao.Pulverizacao, 3);
                 // Only set here or in the branch below, so the install button stays inert until a
                 // valid configuration value has been read.
-                identidadesTiposControlador = new IdentidadeTipoControlador[1]
-                {
-                    identidadeTipoControlador
-                };
+                identidadesTiposControlador =
+                    [new IdentidadeTipoControlador(FabricaIdentidadeTipoAplicacao.Pulverizacao, 3)];
             }
             else if (dispositivoAplicativo.ConfiguracaoPadrao.Valor == 2)
 
             {
                 NomeDoAplicativo = "PonteH";
                 IsAplicativoEnabled = true;
-                var identidadeTipoControlador =
-                    new IdentidadeTipoControlador(FabricaIdentidadeTipoAplicacao.Pulverizacao, 2);
-                identidadesTiposControlador = new IdentidadeTipoControlador[1]
-                {
-                    identidadeTipoControlador 
-                };
+                identidadesTiposControlador =
+                    [new IdentidadeTipoControlador(FabricaIdentidadeTipoAplicacao.Pulverizacao, 2)];
             }
             else
             {
@@ -361,7 +353,7 @@ public class ModeloApresentacaoTelaInicialPulverizacao : PresentationModelBase<V
             .WithSync();
 
         if (retornoSessaoIniciada.TryGetValue(out var sessaoDoDispositivo, out var avisosSessaoDoDispositivo) &&
-            avisosSessaoDoDispositivo == 0)
+            avisosSessaoDoDispositivo == AvisosSessaoDoDispositivo.Nenhum)
         {
             // Operator and vehicle are optional in the session command; a missing one or a failed
             // lookup leaves the previous name in place.
@@ -417,7 +409,7 @@ public class ModeloApresentacaoTelaInicialPulverizacao : PresentationModelBase<V
             .WithSync();
 
         if (retornoSessaoIniciada.TryGetValue(out var sessaoDoDispositivo, out var avisosSessaoDoDispositivo) &&
-            avisosSessaoDoDispositivo == 0)
+            avisosSessaoDoDispositivo == AvisosSessaoDoDispositivo.Nenhum)
 
         {
             // Mutates the command object from the query result before sending it back whole, so
@@ -428,9 +420,9 @@ public class ModeloApresentacaoTelaInicialPulverizacao : PresentationModelBase<V
             var resultado = await bus.Send(cmd)
                 .WithSync();
 
-            // A zero result means success; only then does the flow continue to the controller
+            // Nenhum means success; only then does the flow continue to the controller
             // options screen. On failure the job stays in idTrabalho but not in the session.
-            if (resultado == 0)
+            if (resultado == AvisosSessaoDoDispositivo.Nenhum)
             {
                 await navigationController.PushAsync(apresentacaoOpcoesControladorPulverizacao)
                     .WithSync();
