@@ -116,7 +116,7 @@ public class ComunicacaoPortaSerial
             await Task.Delay(1000);
 
             var result = await bus.Send(obter);
-            if (result.TryGetValue(out var trcControles, out var trc))
+            if (result.TryGetValue(out var trcControles, out _))
             {
                 // Only the first reported module is checked and rewritten. Others in the list are
                 // ignored.
