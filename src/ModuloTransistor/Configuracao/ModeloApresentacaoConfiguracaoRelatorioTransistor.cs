@@ -6,6 +6,7 @@ using Solribex.Maquina.Controladores.ModeloAplicacao.Pulverizacao.Utils;
 using Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao;
 using Solribex.Maquina.Mensagens.ModuloControlador.Alarmes;
 using Solribex.Maquina.Mensagens.ModuloControlador.Alarmes.Dados;
+using Solribex.Mathematics.Model.Dimensions;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;
 
@@ -36,13 +37,13 @@ public partial class
     public float TotalPecorrido { get => field;
         set { if (field == value) return; field = value; OnPropertyChanged(nameof(TotalPecorrido)); } }
 
-    public Mathematics.Model.Dimensions.Percent PocentagemTrabalhado { get => field;
+    public Percent PocentagemTrabalhado { get => field;
         set { if (field == value) return; field = value; OnPropertyChanged(nameof(PocentagemTrabalhado)); } }
 
-    public Mathematics.Model.Dimensions.Percent PocentagemParado { get => field;
+    public Percent PocentagemParado { get => field;
         set { if (field == value) return; field = value; OnPropertyChanged(nameof(PocentagemParado)); } }
 
-    public Mathematics.Model.Dimensions.Percent PocentagemTranslado { get => field;
+    public Percent PocentagemTranslado { get => field;
         set { if (field == value) return; field = value; OnPropertyChanged(nameof(PocentagemTranslado)); } }
 
     public IList<Alarme> ListaAlarmes { get; }
@@ -73,7 +74,7 @@ public partial class
             // The previous entries then stay on screen.
             if (!retornoObterTodosAlarmes.TryGetValue(out var alarmes, out var avisos)) return;
 
-            ListaAlarmes.AddRange(alarmes.Itens.ToArray().ToList());
+            ListaAlarmes.AddRange(alarmes.Itens);
         }
 
         // The list is cleared before both loaders append, so repeated calls do not pile up
@@ -126,7 +127,7 @@ public partial class
         PocentagemParado = Parcela(indicadores.TempoParado);
         PocentagemTranslado = Parcela(indicadores.TempoTranslado);
 
-        Mathematics.Model.Dimensions.Percent Parcela(TimeSpan tempo) => new(total > 0 ? 100 * tempo.TotalSeconds / total : 0);
+        Percent Parcela(TimeSpan tempo) => new(total > 0 ? 100 * tempo.TotalSeconds / total : 0);
     }
 
     /// <summary>
