@@ -26,10 +26,10 @@ public abstract class AplicativoPulverizacao<TConfig0, TConfig1>
         Bus bus,
         MessageDialog messageDialog,
         NavigationController navigationController,
-        SynchronizationContext synchronizatonContext,
+        SynchronizationContext synchronizationContext,
         Factory<PresenterBase<TConfig0, SessaoDoDispositivo, Void>> fabrica0,
         Factory<PresenterBase<TConfig1, SessaoDoDispositivo, Void>> fabrica1)
-        : base(bus, messageDialog, synchronizatonContext, navigationController,
+        : base(bus, messageDialog, synchronizationContext, navigationController,
             fabrica0, fabrica1)
     {
         // Starts with an empty instance so bindings never see null before the load in

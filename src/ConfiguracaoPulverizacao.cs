@@ -16,12 +16,12 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulveriz
 public abstract class ConfiguracaoPulverizacao : ModeloApresentacaoConfiguracao
 {
 	protected ConfiguracaoPulverizacao(global::Solribex.Framework.Aplicacao.Messaging.Bus bus,
-		MessageDialog messageDialog, SynchronizationContext synchronizatonContext,
+		MessageDialog messageDialog, SynchronizationContext synchronizationContext,
 		NavigationController navigationController,
 		global::Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao.MonitorDispositivos
 			monitorDispositivos,
 		ModeloAplicacaoControladorPulverizacao modeloAplicacaoControladorPulverizacao) : base(bus, messageDialog,
-		synchronizatonContext, navigationController, monitorDispositivos, modeloAplicacaoControladorPulverizacao, null,
+		synchronizationContext, navigationController, monitorDispositivos, modeloAplicacaoControladorPulverizacao, null,
 		null, null)
 	{
 		ModeloAplicacaoControladorPulverizacao = modeloAplicacaoControladorPulverizacao;

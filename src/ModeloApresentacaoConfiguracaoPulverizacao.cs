@@ -22,11 +22,11 @@ public abstract class ModeloApresentacaoConfiguracaoPulverizacao : ModeloApresen
 	protected ModeloApresentacaoConfiguracaoPulverizacao(
 		global::Solribex.Framework.Aplicacao.Messaging.Bus bus,
 		MessageDialog messageDialog,
-		System.Threading.SynchronizationContext synchronizatonContext,
+		System.Threading.SynchronizationContext synchronizationContext,
 		NavigationController navigationController,
 		MonitorDispositivos monitorDispositivos,
 		ModeloAplicacaoControladorPulverizacao modeloAplicacaoControladorPulverizacao)
-		: base(bus, messageDialog, synchronizatonContext, navigationController, monitorDispositivos,
+		: base(bus, messageDialog, synchronizationContext, navigationController, monitorDispositivos,
 			modeloAplicacaoControladorPulverizacao, null, null, null)
 	{
 		ModeloAplicacaoControladorPulverizacao = modeloAplicacaoControladorPulverizacao;

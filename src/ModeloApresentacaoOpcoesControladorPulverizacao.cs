@@ -20,10 +20,10 @@ public class
 
 	public ModeloApresentacaoOpcoesControladorPulverizacao(Bus bus, MessageDialog messageDialog,
 		NavigationController navigationController,
-		System.Threading.SynchronizationContext synchronizatonContext,
+		System.Threading.SynchronizationContext synchronizationContext,
 		Factory<PresenterBase<ModeloApresentacaoConfiguracaoPulverizacaoTransistor, SessaoDoDispositivo, Void>> fabrica0,
 		Factory<PresenterBase<ModeloApresentacaoConfiguracaoPulverizacaoPonteH, SessaoDoDispositivo, Void>> fabrica1) : base(bus,
-		messageDialog, navigationController, synchronizatonContext, fabrica0, fabrica1)
+		messageDialog, navigationController, synchronizationContext, fabrica0, fabrica1)
 	{
 		this.navigationController = navigationController;
 		BtnVoltar = new SynchronizedCommand(TaskBtnVoltar, SynchronizationBehavior.Reject, true);
