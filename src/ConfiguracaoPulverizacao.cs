@@ -1,6 +1,8 @@
 using System.Threading;
 using System.Threading.Tasks;
+using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Aplicativos;
+using Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao;
 using Solribex.Maquina.Controladores.ModeloAplicacao.Pulverizacao;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Aplicativos.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
@@ -15,11 +17,10 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulveriz
 /// </summary>
 public abstract class ConfiguracaoPulverizacao : ModeloApresentacaoConfiguracao
 {
-	protected ConfiguracaoPulverizacao(global::Solribex.Framework.Aplicacao.Messaging.Bus bus,
+	protected ConfiguracaoPulverizacao(Bus bus,
 		MessageDialog messageDialog, SynchronizationContext synchronizationContext,
 		NavigationController navigationController,
-		global::Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao.MonitorDispositivos
-			monitorDispositivos,
+		MonitorDispositivos monitorDispositivos,
 		ModeloAplicacaoControladorPulverizacao modeloAplicacaoControladorPulverizacao) : base(bus, messageDialog,
 		synchronizationContext, navigationController, monitorDispositivos, modeloAplicacaoControladorPulverizacao, null,
 		null, null)

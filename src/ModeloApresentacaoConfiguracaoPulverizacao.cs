@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Aplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Trabalhos.Dados;
 using Solribex.Maquina.Controladores.Mensagens.DispositivosTrabalhandoPorAplicacao;
@@ -20,7 +21,7 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Pulveriz
 public abstract class ModeloApresentacaoConfiguracaoPulverizacao : ModeloApresentacaoConfiguracao
 {
 	protected ModeloApresentacaoConfiguracaoPulverizacao(
-		global::Solribex.Framework.Aplicacao.Messaging.Bus bus,
+		Bus bus,
 		MessageDialog messageDialog,
 		System.Threading.SynchronizationContext synchronizationContext,
 		NavigationController navigationController,
