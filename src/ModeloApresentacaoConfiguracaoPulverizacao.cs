@@ -88,9 +88,6 @@ public abstract class ModeloApresentacaoConfiguracaoPulverizacao : ModeloApresen
 		await NavigationController.PopAsync(this).WithSync();
 	}
 
-
-#pragma warning disable CS0809
-
 	/// <summary>
 	/// Default does nothing and completes at once; driver variants override it to send the new
 	/// electronics settings.
@@ -109,6 +106,4 @@ public abstract class ModeloApresentacaoConfiguracaoPulverizacao : ModeloApresen
 	{
 		return Task.CompletedTask;
 	}
-	
-#pragma warning restore CS0809
 }
